@@ -44,7 +44,7 @@ namespace SyncScreenV3.Controls
 
         /// <summary>
         /// The tick handler is attached only when Enabled is already true as the template is
-        /// applied, and only in the Normal and WatchText modes.
+        /// applied, and only in the Text and WatchText modes.
         /// </summary>
         public override void OnApplyTemplate()
         {
@@ -53,7 +53,7 @@ namespace SyncScreenV3.Controls
                 return;
             this.Dispatcher.BeginInvoke(new Action(() =>
             {
-                if (Mode == ClockMode.Normal || Mode == ClockMode.WatchText)
+                if (Mode == ClockMode.Text || Mode == ClockMode.WatchText)
                 {
                     // Each further template application adds the handler again, so ticks would
                     // then run more than once.

@@ -3,8 +3,6 @@ using System.Diagnostics;
 using System.Windows;
 using System.Windows.Controls;
 using SyncScreenV3.Entity;
-using SyncScreenV3.HttpServer;
-using SyncScreenV3.Util;
 
 namespace SyncScreenV3.Controls
 {
