@@ -132,9 +132,8 @@ namespace SyncScreenV3.Controls
             var speed = System.Math.Abs(3 * this.Speed + 310);
             var animationTime = System.Math.Abs(w) / speed;
 
-            // Whole seconds are kept and the fraction dropped, so text narrower than the speed
-            // gets a zero duration.
-            var duration = new Duration(new TimeSpan(0, 0, (int)animationTime));
+            // The fraction of a second is kept, so text narrower than the speed still scrolls.
+            var duration = new Duration(TimeSpan.FromSeconds(animationTime));
             var doubleAnimation = new DoubleAnimation(begin, end, duration);
 
             // The template must give the panel a TransformGroup whose first child is a
