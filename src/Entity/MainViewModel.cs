@@ -528,9 +528,9 @@ namespace SyncScreenV3.Entity
                         Config.VirtualWindows = new ObservableCollection<VirtualWindow>();
                     }
 
-                    // Matching snapshots are found by the old Index before renumbering. After
-                    // renumbering, keys would point at different windows.
-                    var toBeRemoved = WindowSnapshots.Where(x => x.WindowKey == sourceWindow.Index).ToList();
+                    // Snapshots are found by the old Index before renumbering: the deleted window's
+                    // and those after it, whose windows get new keys and add their snapshots again.
+                    var toBeRemoved = WindowSnapshots.Where(x => x.WindowKey >= sourceWindow.Index).ToList();
                     Config.VirtualWindows.Remove(sourceWindow);
                     foreach (var item in toBeRemoved)
                     {
