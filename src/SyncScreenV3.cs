@@ -192,6 +192,10 @@ namespace SyncScreenV3
             {
                 _viewModel.HideWindowEditorCommand.Execute(null);
             }
+            else
+            {
+                _viewModel.ShowWindowEditorCommand.Execute(null);
+            }
 
 			this.DataContext = _viewModel;
             this.WindowPreviewer.DataContext = _viewModel;

@@ -254,7 +254,8 @@ namespace SyncScreenV3.Entity
                 return w.Size.Width;
             });
             var resultWindows = new List<VirtualWindowSnapshot>();
-            var items = new List<VirtualWindowSnapshot>(WindowSnapshots.ToList().OrderBy(i => i.WindowKey));
+            // Only enabled windows are laid out, so a hidden window takes no room, as the filler assumes.
+            var items = new List<VirtualWindowSnapshot>(WindowSnapshots.Where(i => i.Window.Enabled).OrderBy(i => i.WindowKey));
 
             // 计算需要放置的 窗口总宽度
             if (windowXmax < viewportXmax)
@@ -861,6 +862,9 @@ namespace SyncScreenV3.Entity
                             if (config != null)
                             {
                                 Config = config;
+                                // The old windows' snapshots go; the new designers' viewers add the imported ones.
+                                WindowSnapshots = null;
+                                RevertChangedCommand.Execute(null);
                                 Growl.Success("配置加载成功");
                             }
                         }
@@ -917,6 +921,9 @@ namespace SyncScreenV3.Entity
                             if (config != null)
                             {
                                 Config = config;
+                                // The old windows' snapshots go; the new designers' viewers add the imported ones.
+                                WindowSnapshots = null;
+                                RevertChangedCommand.Execute(null);
                                 Growl.Success("配置加载成功");
                             }
 
