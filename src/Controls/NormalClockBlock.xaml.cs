@@ -63,9 +63,23 @@ namespace SyncScreenV3.Controls
             }),null);
         }
 
+        /// <summary>
+        /// The watch hands start at the time of day and then turn by themselves, without the tick:
+        /// the hour hand once in 12 hours, the minute hand once an hour, the second hand once a
+        /// minute. For example, 03:30:00 sets them at 105°, 180° and 0°.
+        /// </summary>
         private void NormalClock_Loaded(object sender, RoutedEventArgs e)
         {
+            var now = DateTime.Now.TimeOfDay;
+            Turn(HourHand, now.TotalHours % 12 * 30, TimeSpan.FromHours(12));
+            Turn(MinuteHand, now.TotalMinutes % 60 * 6, TimeSpan.FromHours(1));
+            Turn(SecondHand, now.TotalSeconds % 60 * 6, TimeSpan.FromMinutes(1));
+        }
 
+        private static void Turn(RotateTransform hand, double angle, TimeSpan turn)
+        {
+            var animation = new DoubleAnimation(angle, angle + 360, new Duration(turn)) { RepeatBehavior = RepeatBehavior.Forever };
+            hand.BeginAnimation(RotateTransform.AngleProperty, animation);
         }
 
         /// <summary>
