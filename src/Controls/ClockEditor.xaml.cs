@@ -12,13 +12,9 @@ namespace SyncScreenV3.Controls
     /// </summary>
     public partial class ClockEditor
     {
-        /// <summary>
-        /// The key passed to Register is nameof(BlockTypeProperty), so the property is registered
-        /// under the name "BlockTypeProperty", not "BlockType".
-        /// </summary>
         public BlockType BlockType { get => (BlockType)GetValue(BlockTypeProperty); set => SetValue(BlockTypeProperty, value); }
 
-        public static readonly DependencyProperty BlockTypeProperty = DependencyProperty.Register(nameof(BlockTypeProperty), typeof(BlockType), typeof(ClockEditor), new PropertyMetadata(BlockType.Clock));
+        public static readonly DependencyProperty BlockTypeProperty = DependencyProperty.Register(nameof(BlockType), typeof(BlockType), typeof(ClockEditor), new PropertyMetadata(BlockType.Clock));
         public ClockEditor()
         {
             InitializeComponent();

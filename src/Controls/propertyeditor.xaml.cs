@@ -12,7 +12,7 @@ namespace SyncScreenV3.Controls
     public partial class PropertyEditor : UserControl
     {
         public static readonly DependencyProperty BlockTypeProperty = DependencyProperty.Register(
-            "BlockTypeProperty",
+            "BlockType",
             typeof(BlockType),
             typeof(PropertyEditor),
             new PropertyMetadata(BlockType.WindowNumber)

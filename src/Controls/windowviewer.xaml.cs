@@ -52,7 +52,7 @@ namespace SyncScreenV3.Controls
         /// Defaults to true.
         /// </summary>
         public static readonly DependencyProperty IsWindowEnabledProperty = DependencyProperty.Register(
-          "IsWindowEnabledProperty",
+          "IsWindowEnabled",
           typeof(bool),
           typeof(WindowViewer),
           new PropertyMetadata(true)
