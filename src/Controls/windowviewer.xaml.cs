@@ -78,13 +78,13 @@ namespace SyncScreenV3.Controls
         {
             InitializeComponent();
             // Watches IsSelected to show or collapse the selection adorner. This only happens
-            // while DataContext is a VirtualWindow.
+            // while DataContext is a VirtualWindow and Loaded has added the adorner.
             DependencyPropertyDescriptor DPD = DependencyPropertyDescriptor.FromProperty(IsSelectedProperty, typeof(WindowViewer));
             if (DPD != null)
             {
                 DPD.AddValueChanged(this, delegate {
                     
-                    if (this.DataContext != null && this.DataContext is VirtualWindow)
+                    if (this.DataContext != null && this.DataContext is VirtualWindow && canvasAdorner != null)
                     {
                         VirtualWindow window = (VirtualWindow)this.DataContext;
                         Trace.WriteLine("IsSelectedProperty Changed:" + window.Index+" IsSelected:"+this.IsSelected);
@@ -269,7 +269,7 @@ namespace SyncScreenV3.Controls
 
         /// <summary>
         /// The adorner layer only exists once the control is in the visual tree, so the adorner is
-        /// added here. It stays collapsed until the window is selected.
+        /// added here. It shows only while the window is selected, also when that came before load.
         /// </summary>
         private void WindowViewer_Loaded(object sender, RoutedEventArgs e)
         {
@@ -277,7 +277,7 @@ namespace SyncScreenV3.Controls
             if (layer != null)
             {
                 canvasAdorner = new CanvasAdorner(this);
-                canvasAdorner.Visibility = Visibility.Collapsed;
+                canvasAdorner.Visibility = IsSelected ? Visibility.Visible : Visibility.Collapsed;
                 layer.Add(canvasAdorner);
             }
             
