@@ -368,9 +368,10 @@ namespace SyncScreenV3.Utils
     {
 
         /// <summary>
-        /// Each request is the text up to "\n", decoded as UTF-8.
+        /// Each request is the text up to "\n", decoded as UTF-8. The parser cuts a request at its
+        /// first spliter; with "\n", which no cut line holds, the Key is the whole line, spaces and all.
         /// </summary>
-        public QSSocketServer() : base(new SuperSocket.SocketBase.Protocol.TerminatorReceiveFilterFactory("\n", UTF8Encoding.UTF8))
+        public QSSocketServer() : base(new SuperSocket.SocketBase.Protocol.TerminatorReceiveFilterFactory("\n", UTF8Encoding.UTF8, new SuperSocket.SocketBase.Protocol.BasicRequestInfoParser("\n", "\n")))
         {
 
         }

@@ -130,7 +130,7 @@ namespace SuperSocket.SocketBase
                     {
                         var text = receiveFilterFactory.Encoding.GetString(pending.GetRange(0, end).ToArray());
                         pending.RemoveRange(0, end + terminator.Length);
-                        NewRequestReceived?.Invoke(session, new StringRequestInfo(text));
+                        NewRequestReceived?.Invoke(session, receiveFilterFactory.RequestInfoParser.ParseRequestInfo(text));
                     }
                 }
             }
@@ -163,19 +163,51 @@ namespace SuperSocket.SocketBase.Protocol
 {
     public class TerminatorReceiveFilterFactory
     {
+        /// <summary>
+        /// Without a parser of its own, each request is cut at its first space.
+        /// </summary>
         public TerminatorReceiveFilterFactory(string terminator, System.Text.Encoding encoding)
+            : this(terminator, encoding, new BasicRequestInfoParser(" ", " "))
+        {
+        }
+
+        public TerminatorReceiveFilterFactory(string terminator, System.Text.Encoding encoding, BasicRequestInfoParser requestInfoParser)
         {
             Terminator = terminator;
             Encoding = encoding;
+            RequestInfoParser = requestInfoParser;
         }
 
         internal string Terminator { get; }
 
         internal System.Text.Encoding Encoding { get; }
+
+        internal BasicRequestInfoParser RequestInfoParser { get; }
     }
 
     /// <summary>
-    /// One request: Key holds the whole text between two terminators.
+    /// Cuts the text between two terminators at its first spliter: Key is the text before it (the
+    /// rest, the request's body, is not called here). Text that holds no spliter, or starts with
+    /// it, is all Key.
+    /// </summary>
+    public class BasicRequestInfoParser
+    {
+        private readonly string spliter;
+
+        public BasicRequestInfoParser(string spliter, string parameterSpliter)
+        {
+            this.spliter = spliter;
+        }
+
+        internal StringRequestInfo ParseRequestInfo(string source)
+        {
+            var position = source.IndexOf(spliter, StringComparison.Ordinal);
+            return new StringRequestInfo(position <= 0 ? source : source.Substring(0, position));
+        }
+    }
+
+    /// <summary>
+    /// One request: Key is what the parser cut from the text between two terminators.
     /// </summary>
     public class StringRequestInfo
     {
