@@ -49,7 +49,7 @@ namespace SyncScreenV3
 
         /// <summary>
         /// Default 200x64 layout: a 40x40 number badge on the left and business text beside it (40
-        /// + 160 = 200 wide). Status text sits below them from y = 40 (40 + 24 = 64 high).
+        /// + 160 = 200 wide). Status text spans the width below both from y = 40 (40 + 24 = 64 high).
         /// </summary>
         public VirtualWindow()
         {
@@ -90,7 +90,7 @@ namespace SyncScreenV3
                 ShowText = "欢迎光临"
             };
 
-            WindowStatusBlock = new VirtualWindowBlock(40, 40, 200, 24)
+            WindowStatusBlock = new VirtualWindowBlock(0, 40, 200, 24)
             {
                 Enabled = true,
                 FrontColor = Colors.White,
