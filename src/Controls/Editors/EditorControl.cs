@@ -20,6 +20,6 @@ namespace SyncScreenV3.Controls.Editors
         }
         public static readonly DependencyProperty IsReadOnlyProperty =
             DependencyProperty.Register(nameof(IsReadOnly), typeof(bool),
-                typeof(SizeInput), new PropertyMetadata(false));
+                typeof(EditorControl), new PropertyMetadata(false));
     }
 }
