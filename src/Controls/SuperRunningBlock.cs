@@ -119,11 +119,12 @@ namespace SyncScreenV3.Controls
                 this.MirroeElement.Height = this.OriginalHeight;
             }
 
+            // The width just set is not laid out yet, so it is used in place of ActualWidth.
+            var w = this.OriginalWidth > 0 ? this.OriginalWidth : this.TextElement.ActualWidth;
             // Twice the text width leaves room for the mirror copy to follow the text, so the loop
             // looks seamless when it jumps back.
-            this.WrapElement.Width = this.TextElement.ActualWidth * 2;
+            this.WrapElement.Width = w * 2;
 
-            var w = this.TextElement.ActualWidth;
             // The panel slides left by one text width, offset by the viewport's X, then repeats.
             var begin = 0 - this.Viewport.X;
             var end = -w - this.Viewport.X;
