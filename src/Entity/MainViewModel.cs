@@ -660,9 +660,10 @@ namespace SyncScreenV3.Entity
 
                     Config.MarqueeWindows.Add(newWindow);
 
-                    // The window snapshots are rebuilt here, not the marquee layout, so the new
-                    // marquee shows only once UpdateMarqueeWindow runs.
+                    // The window snapshots are rebuilt for a screen added above, and the marquee
+                    // layout for the new marquee.
                     UpdateSnapshotScreen();
+                    UpdateMarqueeWindow();
                 });
             }
         }
