@@ -63,8 +63,8 @@ namespace SyncScreenV3.Controls
         }
 
         /// <summary>
-        /// An unchecked button yields 0, so the bound mode becomes 0 whenever any button in the
-        /// group is unchecked.
+        /// A checked button writes its mode; an unchecked one writes nothing, so the button that
+        /// loses the check does not overwrite the mode just chosen.
         /// </summary>
         public object ConvertBack(object value, Type targetType, object parameter, System.Globalization.CultureInfo culture)
         {
@@ -78,7 +78,7 @@ namespace SyncScreenV3.Controls
             }
             else
             {
-                return 0;
+                return Binding.DoNothing;
             }
         }
     }
