@@ -11,8 +11,8 @@ namespace SyncScreenV3.Controls
     public partial class DraggableControl : UserControl
     {
         /// <summary>
-        /// Snapshot of Margin taken at mouse-down. Drag deltas are relative to the drag start, so
-        /// they are added to this snapshot.
+        /// Snapshot of Margin taken at mouse-down and after each drag delta. The thumb moves with
+        /// the control, so each delta counts from the previous one and is added to this snapshot.
         /// </summary>
         private Thickness previousMargin;
         public DraggableControl()
@@ -34,6 +34,7 @@ namespace SyncScreenV3.Controls
                 previousMargin.Right,
                 previousMargin.Bottom
             );
+            previousMargin = Margin;
         }
 
         private void DraggableControl_MouseDown(object sender, MouseButtonEventArgs e)

@@ -65,8 +65,8 @@ namespace SyncScreenV3.Controls
         }
 
         /// <summary>
-        /// Location of each block when the press began. Each DragDelta adds its change to this
-        /// start point, not to the block's current location.
+        /// Location of each block when the press began, then after each DragDelta. The thumb moves
+        /// with its block, so each change counts from the previous one and is added to this point.
         /// </summary>
         private Point previousWindowIdBlockPartLocation;
         private Point previousWindowBusinessBlockPartLocation;
@@ -156,8 +156,8 @@ namespace SyncScreenV3.Controls
         }
 
         /// <summary>
-        /// Start location plus the drag change. For example, a start of (10,20) with a change of
-        /// (+5,-3) places the block at (15,17).
+        /// Last location plus the drag change. For example, a last location of (10,20) with a
+        /// change of (+5,-3) places the block at (15,17), the next change's start.
         /// </summary>
         private void WindowIdBlockPartThumb_DragDelta(object sender, DragDeltaEventArgs e)
         {
@@ -166,6 +166,7 @@ namespace SyncScreenV3.Controls
             mouseDragNow.X += e.HorizontalChange;
             mouseDragNow.Y += e.VerticalChange;
             windowViewModel.WindowIdBlock.Location = mouseDragNow;
+            previousWindowIdBlockPartLocation = mouseDragNow;
         }
 
         /// <summary>
@@ -187,7 +188,7 @@ namespace SyncScreenV3.Controls
         }
 
         /// <summary>
-        /// Same start-plus-change rule as the window id block.
+        /// Same last-location-plus-change rule as the window id block.
         /// </summary>
         private void WindowBusinessBlockPartThumb_DragDelta(object sender, DragDeltaEventArgs e)
         {
@@ -196,6 +197,7 @@ namespace SyncScreenV3.Controls
             mouseDragNow.X += e.HorizontalChange;
             mouseDragNow.Y += e.VerticalChange;
             windowViewModel.WindowBusinessBlock.Location = mouseDragNow;
+            previousWindowBusinessBlockPartLocation = mouseDragNow;
         }
 
         /// <summary>
@@ -214,7 +216,7 @@ namespace SyncScreenV3.Controls
         }
 
         /// <summary>
-        /// Same start-plus-change rule as the window id block.
+        /// Same last-location-plus-change rule as the window id block.
         /// </summary>
         private void WindowBusinessBlock2PartThumb_DragDelta(object sender, DragDeltaEventArgs e)
         {
@@ -223,6 +225,7 @@ namespace SyncScreenV3.Controls
             mouseDragNow.X += e.HorizontalChange;
             mouseDragNow.Y += e.VerticalChange;
             windowViewModel.WindowBusinessBlock2.Location = mouseDragNow;
+            previousWindowBusinessBlock2PartLocation = mouseDragNow;
         }
 
         /// <summary>
@@ -241,7 +244,7 @@ namespace SyncScreenV3.Controls
         }
 
         /// <summary>
-        /// Same start-plus-change rule as the window id block.
+        /// Same last-location-plus-change rule as the window id block.
         /// </summary>
         private void WindowStatusBlockPartThumb_DragDelta(object sender, DragDeltaEventArgs e)
         {
@@ -250,6 +253,7 @@ namespace SyncScreenV3.Controls
             mouseDragNow.X += e.HorizontalChange;
             mouseDragNow.Y += e.VerticalChange;
             windowViewModel.WindowStatusBlock.Location = mouseDragNow;
+            previousWindowStatusBlockPartLocation = mouseDragNow;
         }
 
         /// <summary>
