@@ -277,6 +277,9 @@ namespace SyncScreenV3.Controls
         /// </summary>
         private void WindowViewer_Loaded(object sender, RoutedEventArgs e)
         {
+            // A reload replaces the adorner of the earlier load rather than adding a second one.
+            if (canvasAdorner != null)
+                (VisualTreeHelper.GetParent(canvasAdorner) as AdornerLayer)?.Remove(canvasAdorner);
             AdornerLayer layer = System.Windows.Documents.AdornerLayer.GetAdornerLayer(this);
             if (layer != null)
             {
@@ -286,7 +289,8 @@ namespace SyncScreenV3.Controls
             }
             
             // Subscribed only after load, so the hash check and snapshot refresh never run before
-            // the control is laid out.
+            // the control is laid out; once, however often it loads.
+            LayoutUpdated -= WindowViewer_LayoutUpdated;
             LayoutUpdated += new EventHandler(WindowViewer_LayoutUpdated);
          
             Trace.WriteLine("PhysicalViewer_Loaded ");
