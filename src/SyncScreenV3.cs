@@ -419,6 +419,11 @@ namespace SyncScreenV3.Utils
             {
                 Logs("在IP:{0} 端口:{1} 尝试启动服务", ip, port);
                 SocketServer = new QSSocketServer();
+                // Attached before the server listens, so a client that connects and sends at once
+                // is not missed.
+                SocketServer.NewSessionConnected += SocketServer_NewSessionConnected;
+                SocketServer.NewRequestReceived += SocketServer_NewRequestReceived;
+                SocketServer.SessionClosed += SocketServer_SessionClosed;
 
                 var setupResult=SocketServer.Setup(ip, port, null,null, null, null, null);
                 if (!setupResult)
@@ -433,10 +438,6 @@ namespace SyncScreenV3.Utils
                     return false;
                 }
                 Logs("SocketServer启动成功");
-
-                SocketServer.NewSessionConnected += SocketServer_NewSessionConnected;
-                SocketServer.NewRequestReceived += SocketServer_NewRequestReceived;
-                SocketServer.SessionClosed += SocketServer_SessionClosed;
       
                 return true;
             }
