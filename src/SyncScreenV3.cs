@@ -463,8 +463,9 @@ namespace SyncScreenV3.Utils
               if (!string.IsNullOrEmpty(message))
               {
                   // Empty lines are not forwarded. The sender passed on is the server's local
-                  // endpoint, not the client's.
-                  MessageReceived?.Invoke(session.LocalEndPoint, new SocketEventArgs(message));           
+                  // endpoint, not the client's. Like the log, it is raised on the UI thread, whose
+                  // windows and snapshots the handlers read and change.
+                  System.Windows.Application.Current.Dispatcher.BeginInvoke((Action)(() => MessageReceived?.Invoke(session.LocalEndPoint, new SocketEventArgs(message))));
               }
             }
             catch (Exception e)
