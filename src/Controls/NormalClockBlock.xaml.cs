@@ -55,8 +55,8 @@ namespace SyncScreenV3.Controls
             {
                 if (Mode == ClockMode.Text || Mode == ClockMode.WatchText)
                 {
-                    // Each further template application adds the handler again, so ticks would
-                    // then run more than once.
+                    // Removed first, so a further template application leaves one handler.
+                    this.timer.Elapsed -= Timer_Elapsed;
                     this.timer.Elapsed += Timer_Elapsed;
                     this.timer.Enabled = true;
                 }
