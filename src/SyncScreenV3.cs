@@ -122,7 +122,8 @@ namespace SyncScreenV3
 				logger.Error(ex);
 				HandyControl.Controls.MessageBox.Show(ex.Message, "错误", System.Windows.MessageBoxButton.OK, System.Windows.MessageBoxImage.Error);
 			}
-			Application.Current.Shutdown();
+			// Shutdown belongs to the UI thread, so it is queued there after the message box.
+			this.Dispatcher.BeginInvoke((Action)(() => Application.Current.Shutdown()));
 		}
 
 
