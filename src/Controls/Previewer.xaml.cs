@@ -48,6 +48,9 @@ namespace SyncScreenV3.Controls
             
             if (vm!=null)
             {
+                // Removed first, so loading again does not subscribe twice.
+                vm.SnapshotChanged -= Vm_SnapshotChanged;
+                vm.MarqueeChanged -= Vm_MarqueeChanged;
                 vm.SnapshotChanged += Vm_SnapshotChanged;
                 vm.MarqueeChanged += Vm_MarqueeChanged;
             }
