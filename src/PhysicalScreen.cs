@@ -21,7 +21,7 @@ namespace SyncScreenV3
         public PhysicalScreen()
         {
             Location = new Point(0, 0);
-            Size = new Size(System.Windows.Forms.Screen.PrimaryScreen.WorkingArea.Width, Convert.ToInt32(64));
+            Size = new Size(System.Windows.Forms.Screen.PrimaryScreen.WorkingArea.Width, 64);
             BackColor = Colors.Black;
         }
 

@@ -27,7 +27,6 @@ namespace SyncScreenV3.Controls
         /// </summary>
         private static void IsSelectedChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
         {
-            var that = (MarqueeViewer)d;
             if (!(bool)e.NewValue)
             {
                 MainViewModel.Instance().UpdateMarqueeWindow();
@@ -38,7 +37,6 @@ namespace SyncScreenV3.Controls
         {
             InitializeComponent();
             Loaded += MarqueeViewer_Loaded;
-            var descriptor = DependencyPropertyDescriptor.FromProperty(ToggleButton.IsCheckedProperty, typeof(ToggleButton));
 
             this.MouseDown += MarqueeViewer_MouseDown;
             

@@ -128,7 +128,7 @@ namespace SyncScreenV3.Controls
 
         private string GetWeekDayInChinese()
         {
-            var week = (string[])new string[] { "星期日", "星期一", "星期二", "星期三", "星期四", "星期五", "星期六" };
+            var week = new string[] { "星期日", "星期一", "星期二", "星期三", "星期四", "星期五", "星期六" };
             // DayOfWeek counts Sunday as 0, which matches the array order.
             var weekdate = Convert.ToInt16(DateTime.Now.DayOfWeek);
             return week[weekdate];

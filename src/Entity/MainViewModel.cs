@@ -201,7 +201,6 @@ namespace SyncScreenV3.Entity
         {
             Trace.WriteLine("UpdateSnapshotWindows START");
 
-            var beforeItems = new List<VirtualWindowSnapshot>();
             var insertItems = new List<VirtualWindowSnapshot>();
 
             if (WindowSnapshots == null)
@@ -209,21 +208,18 @@ namespace SyncScreenV3.Entity
                 WindowSnapshots = new List<VirtualWindowSnapshot>();
             }
 
-            var willReplaceItems = WindowSnapshots.Where(item => item.WindowKey == window.Index).ToList();
             var beforeDoItems = WindowSnapshots.Where(item => item.WindowKey < window.Index).ToList();
 
             insertItems.Add(new VirtualWindowSnapshot(window));
 
             var afterDoItems = WindowSnapshots.Where(item => item.WindowKey > window.Index).ToList();
-            // beforeItems is always empty here. The join keeps the order lower keys, then the
-            // replacement, then higher keys.
-            var tempAll_Remove = beforeItems.Concat(beforeDoItems).Concat(insertItems).Concat(afterDoItems).ToList();
-
-            var _count = willReplaceItems.Count;
+            // The join keeps the order lower keys, then the replacement, then higher keys, so the
+            // old snapshots with this key drop out.
+            var orderedItems = beforeDoItems.Concat(insertItems).Concat(afterDoItems).ToList();
 
             // A new list is assigned rather than changed in place, so the property setter raises
             // its change notice.
-            WindowSnapshots = new List<VirtualWindowSnapshot>(tempAll_Remove);
+            WindowSnapshots = new List<VirtualWindowSnapshot>(orderedItems);
 
             UpdateSnapshotScreen();
 
