@@ -29,8 +29,8 @@ namespace SyncScreenV3.Controls
         /// </summary>
         private  static void OnSelectedObjectChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
         {
-            VirtualWindowEditor blockProperty = ((VirtualWindowEditor)d);
-            blockProperty.DataContext = e.NewValue;
+            VirtualWindowEditor editor = (VirtualWindowEditor)d;
+            editor.DataContext = e.NewValue;
         }
 
 

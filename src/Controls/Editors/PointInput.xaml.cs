@@ -28,32 +28,32 @@ namespace SyncScreenV3.Controls.Editors
         /// </summary>
         public static readonly DependencyProperty ValueProperty =
             DependencyProperty.Register(nameof(Value), typeof(Point),
-                typeof(PointInput), new PropertyMetadata(default(Point), OnSizeChangedCallback));
+                typeof(PointInput), new PropertyMetadata(default(Point), OnPointChangedCallback));
         public static readonly DependencyProperty XValueProperty =
             DependencyProperty.Register(nameof(XValue), typeof(double),
                 typeof(PointInput), new PropertyMetadata(0.0,OnValueChangedCallback));
         public static readonly DependencyProperty YValueProperty =
             DependencyProperty.Register(nameof(YValue), typeof(double),
                 typeof(PointInput), new PropertyMetadata(0.0, OnValueChangedCallback));
-        private static void OnSizeChangedCallback(DependencyObject d, DependencyPropertyChangedEventArgs e)
+        private static void OnPointChangedCallback(DependencyObject d, DependencyPropertyChangedEventArgs e)
         {
             if (e.NewValue == null)
                 return;
-            var sizeInput = (PointInput)d;
+            var pointInput = (PointInput)d;
             var newValue = (Point)e.NewValue;
-            if (sizeInput.XValue != newValue.X)
-                sizeInput.XValue = newValue.X;
-            if (sizeInput.YValue != newValue.Y)
-                sizeInput.YValue = newValue.Y;
+            if (pointInput.XValue != newValue.X)
+                pointInput.XValue = newValue.X;
+            if (pointInput.YValue != newValue.Y)
+                pointInput.YValue = newValue.Y;
         }
         /// <summary>
         /// Shared by X and Y; rebuilds the whole Point from both parts whenever either one changes.
         /// </summary>
         private static void OnValueChangedCallback(DependencyObject d, DependencyPropertyChangedEventArgs e)
         {
-            var sizeInput = (PointInput)d;
-            if ((sizeInput.XValue != sizeInput.Value.X) || (sizeInput.YValue != sizeInput.Value.Y))
-                sizeInput.Value = new Point(sizeInput.XValue, sizeInput.YValue);
+            var pointInput = (PointInput)d;
+            if ((pointInput.XValue != pointInput.Value.X) || (pointInput.YValue != pointInput.Value.Y))
+                pointInput.Value = new Point(pointInput.XValue, pointInput.YValue);
         }
 
         public PointInput()
