@@ -618,7 +618,7 @@ namespace SyncScreenV3.Utils
                     config = new GeneralConfig();
                 }
                
-                TrySaveConfigFileDefalut<GeneralConfig>(ConfigUtils.SYNCSCREEN_V3_FILE, config);
+                TrySaveConfigFileDefault<GeneralConfig>(ConfigUtils.SYNCSCREEN_V3_FILE, config);
             }
 
             if (config.PhysicalScreens!=null)
@@ -638,7 +638,7 @@ namespace SyncScreenV3.Utils
 
         public static bool SaveConfig(GeneralConfig config)
         {
-            return  TrySaveConfigFileDefalut<GeneralConfig>(ConfigUtils.SYNCSCREEN_V3_FILE, config);
+            return  TrySaveConfigFileDefault<GeneralConfig>(ConfigUtils.SYNCSCREEN_V3_FILE, config);
         }
 
         public static T TryReadConfigFileDefault<T>(string fileName)
@@ -731,7 +731,7 @@ namespace SyncScreenV3.Utils
             return default(T);
         }
 
-        public static bool TrySaveConfigFileDefalut<T>(string fileName, T config)
+        public static bool TrySaveConfigFileDefault<T>(string fileName, T config)
         {
             return TrySaveConfigFile<T>(Path.GetFullPath(Path.Combine(ConfigPath, fileName)), config);
 
@@ -824,7 +824,7 @@ namespace SyncScreenV3.Utils
         #endregion
 
 
-        public static string GrtLogFolderSize()
+        public static string GetLogFolderSize()
         {
             return GetSize(GetDirectoryLength(LogsPath));
         }

@@ -38,21 +38,21 @@ namespace SyncScreenV3.Controls
             obj.SetValue(IsDragElementProperty, value);
         }
 
-        public static readonly DependencyProperty DragableElementProperty = DependencyProperty
-            .RegisterAttached("DragableElement", typeof(UIElement), typeof(DraggablePopup),
-                new PropertyMetadata(null, OnDragableElementChanged));
+        public static readonly DependencyProperty DraggableElementProperty = DependencyProperty
+            .RegisterAttached("DraggableElement", typeof(UIElement), typeof(DraggablePopup),
+                new PropertyMetadata(null, OnDraggableElementChanged));
 
-        public static UIElement GetDragableElement(DependencyObject obj)
+        public static UIElement GetDraggableElement(DependencyObject obj)
         {
-            return (UIElement) obj.GetValue(DragableElementProperty);
+            return (UIElement) obj.GetValue(DraggableElementProperty);
         }
 
-        public static void SetDragableElement(DependencyObject obj, UIElement value)
+        public static void SetDraggableElement(DependencyObject obj, UIElement value)
         {
-            obj.SetValue(DragableElementProperty, value);
+            obj.SetValue(DraggableElementProperty, value);
         }
 
-        private static void OnDragableElementChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
+        private static void OnDraggableElementChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
         {
             // The owner must be a DraggablePopup, because this hard cast throws for any other
             // type.
@@ -60,8 +60,8 @@ namespace SyncScreenV3.Controls
             var oldElement = (UIElement) e.OldValue;
             var newElement = (UIElement) e.NewValue;
             // The old element is unhooked so that only the current element starts drags.
-            if(oldElement!=null && popup!=null) oldElement.MouseDown-=popup.DragableElement_MouseDown;
-            if (newElement != null && popup != null) newElement.MouseDown += popup.DragableElement_MouseDown;
+            if(oldElement!=null && popup!=null) oldElement.MouseDown-=popup.DraggableElement_MouseDown;
+            if (newElement != null && popup != null) newElement.MouseDown += popup.DraggableElement_MouseDown;
         }
 
         /// <summary>
@@ -115,12 +115,12 @@ namespace SyncScreenV3.Controls
             var control = grid.FirstChild<FrameworkElement>(item => GetIsDragElement(item));
             if (control != null)
             {
-                control.MouseDown += DragableElement_MouseDown;
+                control.MouseDown += DraggableElement_MouseDown;
             }
         }
 
 
-        private void DragableElement_MouseDown(object sender, MouseButtonEventArgs e)
+        private void DraggableElement_MouseDown(object sender, MouseButtonEventArgs e)
         {
             // Re-raising the same press on the Thumb starts its drag as if the Thumb itself had
             // been pressed.

@@ -27,7 +27,7 @@ namespace SyncScreenV3.Controls
             if (popup != null)
             {
                 HeaderPart.Cursor = Cursors.ScrollAll;
-                DraggablePopup.SetDragableElement(popup, HeaderPart);
+                DraggablePopup.SetDraggableElement(popup, HeaderPart);
             }
             Trace.WriteLine($"MarqueeSettings_Loaded ");
         }

@@ -19,7 +19,7 @@ namespace SyncScreenV3.Controls
         /// Names of the template parts that must exist for the animation to run.
         /// </summary>
         private const string MARQUEE_PART = "MARQUEE_PART", TEXT_PART = "TEXT_PART", TEXT_MIRROR_PART = "TEXT_MIRROR_PART", WRAP_PART = "WRAP_PART";
-        private FrameworkElement PanelElement, TextElement, MirroeElement;
+        private FrameworkElement PanelElement, TextElement, MirrorElement;
         private ScrollViewer WrapElement;
         public SuperRunningBlock()
         {
@@ -75,7 +75,7 @@ namespace SyncScreenV3.Controls
             base.OnApplyTemplate();
             this.PanelElement = this.GetTemplateChild(MARQUEE_PART) as FrameworkElement;
             this.TextElement = this.GetTemplateChild(TEXT_PART) as FrameworkElement;
-            this.MirroeElement = this.GetTemplateChild(TEXT_MIRROR_PART) as FrameworkElement;
+            this.MirrorElement = this.GetTemplateChild(TEXT_MIRROR_PART) as FrameworkElement;
             this.WrapElement = this.GetTemplateChild(WRAP_PART) as ScrollViewer;
 
             // Subscribed on every template application, so repeated applications add more
@@ -111,12 +111,12 @@ namespace SyncScreenV3.Controls
             if (this.OriginalWidth > 0)
             {
                 this.TextElement.Width = this.OriginalWidth;
-                this.MirroeElement.Width = this.OriginalWidth;
+                this.MirrorElement.Width = this.OriginalWidth;
             }
             if (this.OriginalHeight > 0)
             {
                 this.TextElement.Height = this.OriginalHeight;
-                this.MirroeElement.Height = this.OriginalHeight;
+                this.MirrorElement.Height = this.OriginalHeight;
             }
 
             // The width just set is not laid out yet, so it is used in place of ActualWidth.

@@ -47,7 +47,7 @@ namespace SyncScreenV3.Controls
         public void UnselectAll()
         {
             this.WindowDesigner.UnselectAll();
-            this.PhysicalSpilter.UnselectAll();
+            this.PhysicalSplitter.UnselectAll();
             this.MarqueeWindowDesigner.UnselectAll();
         }
 

@@ -74,7 +74,7 @@ namespace SyncScreenV3.Entity
             Config = ConfigUtils.LoadConfig();
             IPAddress = MachineInfoUtils.GetLocalIP();
 
-            LogFolderSize = ConfigUtils.GrtLogFolderSize();
+            LogFolderSize = ConfigUtils.GetLogFolderSize();
         }
 
         public static MainViewModel Instance()
@@ -97,7 +97,7 @@ namespace SyncScreenV3.Entity
             // next screen. Each piece becomes its own snapshot whose Viewport is the visible slice
             // of the area.
             var windows = new Queue<MarqueeWindow>(Config.MarqueeWindows);
-            var screeens = new List<PhysicalScreen>(Config.PhysicalScreens);
+            var screens = new List<PhysicalScreen>(Config.PhysicalScreens);
 
             MarqueeWindowSnapshot item = null;
             MarqueeWindow window = null;
@@ -105,7 +105,7 @@ namespace SyncScreenV3.Entity
             // left edge of the next screen. It is zero when no area is split.
             double remindWidth = 0;
 
-            foreach (var screen in screeens)
+            foreach (var screen in screens)
             {
                 var remainingWidth = screen.Size.Width;
                 var temp = new List<MarqueeWindowSnapshot>();
@@ -285,7 +285,7 @@ namespace SyncScreenV3.Entity
             var queue = new Queue<VirtualWindowSnapshot>(items);
 
             // 取出一个 屏幕，以取出的 屏幕为单位，开始添加窗口进封闭区的快照里
-            var screeens = new List<PhysicalScreen>(Config.PhysicalScreens);
+            var screens = new List<PhysicalScreen>(Config.PhysicalScreens);
 
             VirtualWindowSnapshot item = null;
             double remindWidth = 0;
@@ -293,7 +293,7 @@ namespace SyncScreenV3.Entity
             // gets a full-screen blank snapshot.
             bool overPhysicalIndex = false;
 
-            foreach (var screen in screeens)
+            foreach (var screen in screens)
             {
                 var temp = new List<VirtualWindowSnapshot>();
                 var remainingWidth = screen.Size.Width;
@@ -700,7 +700,7 @@ namespace SyncScreenV3.Entity
                         newWindow.Index = Config.VirtualWindows.Count + 1;
 
                         var tempID = newWindow.WindowIdBlock.ShowText;
-                        if (EncryptUtils.IsNumberic(tempID))
+                        if (EncryptUtils.IsNumeric(tempID))
                         {
                             newWindow.Enabled = true;
                             newWindow.WindowIdBlock.ShowText = (Convert.ToInt32(tempID) + 1).ToString();

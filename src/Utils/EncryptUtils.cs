@@ -41,7 +41,7 @@ namespace SyncScreenV3.Utils
         /// <summary>
         /// True when the whole text is a whole number, such as "12".
         /// </summary>
-        public static bool IsNumberic(string text)
+        public static bool IsNumeric(string text)
         {
             return text != null && Regex.IsMatch(text, "^[0-9]+$");
         }

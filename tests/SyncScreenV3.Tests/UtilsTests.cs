@@ -33,9 +33,9 @@ namespace SyncScreenV3.Tests
         [InlineData("12", true)]
         [InlineData("A12", false)]
         [InlineData("", false)]
-        public void IsNumbericTakesOnlyAWholeNumber(string text, bool expected)
+        public void IsNumericTakesOnlyAWholeNumber(string text, bool expected)
         {
-            Assert.Equal(expected, EncryptUtils.IsNumberic(text));
+            Assert.Equal(expected, EncryptUtils.IsNumeric(text));
         }
 
         [Fact]
